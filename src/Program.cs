@@ -21,34 +21,43 @@ namespace TalbeRio
                     {
                         Console.Write("讀取檔案：" + Origin);
 
-                        System.Drawing.Bitmap image = new System.Drawing.Bitmap(Origin);
-                        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image);
-                        System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, image.Size.Height / 20, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-                        System.Drawing.Brush brush = System.Drawing.Brushes.Red;
-                        // Font height is a twentieth of the image height; the stamp starts ten
-                        // such units left of the right edge, one unit above the bottom.
-                        System.Drawing.Point point = new System.Drawing.Point(image.Size.Width - 10 * image.Size.Height / 20, image.Size.Height - image.Size.Height / 20);
+                        try
+                        {
+                            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(Origin))
+                            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image))
+                            using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, image.Size.Height / 20, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel))
+                            {
+                                System.Drawing.Brush brush = System.Drawing.Brushes.Red;
+                                // Font height is a twentieth of the image height; the stamp starts ten
+                                // such units left of the right edge, one unit above the bottom.
+                                System.Drawing.Point point = new System.Drawing.Point(image.Size.Width - 10 * image.Size.Height / 20, image.Size.Height - image.Size.Height / 20);
 
-                        string SavedDirectory = args[a] + System.IO.Path.DirectorySeparatorChar + Path.GetFileName(Origin);
-                        string[] DateTime = Path.GetFileNameWithoutExtension(Origin).Split('.');
+                                string SavedDirectory = args[a] + System.IO.Path.DirectorySeparatorChar + Path.GetFileName(Origin);
+                                string[] DateTime = Path.GetFileNameWithoutExtension(Origin).Split('.');
 
-                        // Name is split on '.', so it needs at least three parts; part 1 starts
-                        // with a three-digit ROC year, e.g. "112" becomes 2023, falling back to
-                        // "0000" if unparsable.
-                        string Year = int.TryParse(DateTime[1].Substring(0, 3), out int ROCYear) ? System.Convert.ToString(ROCYear + 1911) : "0000";
-                        string Date = DateTime[1].Substring(3, 2) + "/" + DateTime[1].Substring(5, 2);
-                        string Time = DateTime[2].Substring(0, 2) + ":" + DateTime[2].Substring(2, 2);
+                                // Name is split on '.', so it needs at least three parts; part 1 starts
+                                // with a three-digit ROC year, e.g. "112" becomes 2023, falling back to
+                                // "0000" if unparsable.
+                                string Year = int.TryParse(DateTime[1].Substring(0, 3), out int ROCYear) ? System.Convert.ToString(ROCYear + 1911) : "0000";
+                                string Date = DateTime[1].Substring(3, 2) + "/" + DateTime[1].Substring(5, 2);
+                                string Time = DateTime[2].Substring(0, 2) + ":" + DateTime[2].Substring(2, 2);
 
-                        Console.Write(" -> 附加文字：" + Year + "/" + Date + " " + Time);
+                                Console.Write(" -> 附加文字：" + Year + "/" + Date + " " + Time);
 
-                        g.DrawString(Year + "/" + Date + " " + Time, font, brush, point);
-                        g.Save();
+                                g.DrawString(Year + "/" + Date + " " + Time, font, brush, point);
+                                g.Save();
 
-                        Console.Write(" -> 儲存中");
+                                Console.Write(" -> 儲存中");
 
-                        image.Save(SavedDirectory, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                image.Save(SavedDirectory, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-                        Console.WriteLine(" -> 儲存完成");
+                                Console.WriteLine(" -> 儲存完成");
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(" -> 略過：" + e.Message);
+                        }
                     }
                 }
             }

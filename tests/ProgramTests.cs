@@ -47,6 +47,8 @@ public class ProgramTests
     {
         string[] names = { "IMG.1120305.143012.jpg", "DSC.1091231.0905.jpg" };
         string folder = Photos(names);
+        File.Copy(Path.Combine(folder, names[0]), Path.Combine(folder, "short.jpg"));
+        File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a photo");
         string output = Run(folder, folder + "-no-such-folder");
 
         Assert.Contains("2023/03/05 14:30", output);
