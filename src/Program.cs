@@ -33,14 +33,14 @@ namespace TalbeRio
                                 System.Drawing.Point point = new System.Drawing.Point(image.Size.Width - 10 * image.Size.Height / 20, image.Size.Height - image.Size.Height / 20);
 
                                 string SavedDirectory = args[a] + System.IO.Path.DirectorySeparatorChar + Path.GetFileName(Origin);
-                                string[] DateTime = Path.GetFileNameWithoutExtension(Origin).Split('.');
+                                string[] NameParts = Path.GetFileNameWithoutExtension(Origin).Split('.');
 
                                 // Name is split on '.', so it needs at least three parts; part 1 starts
                                 // with a three-digit ROC year, e.g. "112" becomes 2023, falling back to
                                 // "0000" if unparsable.
-                                string Year = int.TryParse(DateTime[1].Substring(0, 3), out int ROCYear) ? System.Convert.ToString(ROCYear + 1911) : "0000";
-                                string Date = DateTime[1].Substring(3, 2) + "/" + DateTime[1].Substring(5, 2);
-                                string Time = DateTime[2].Substring(0, 2) + ":" + DateTime[2].Substring(2, 2);
+                                string Year = int.TryParse(NameParts[1].Substring(0, 3), out int ROCYear) ? System.Convert.ToString(ROCYear + 1911) : "0000";
+                                string Date = NameParts[1].Substring(3, 2) + "/" + NameParts[1].Substring(5, 2);
+                                string Time = NameParts[2].Substring(0, 2) + ":" + NameParts[2].Substring(2, 2);
 
                                 Console.Write(" -> 附加文字：" + Year + "/" + Date + " " + Time);
 
