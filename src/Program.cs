@@ -32,7 +32,7 @@ namespace TalbeRio
                                 // such units left of the right edge, one unit above the bottom.
                                 System.Drawing.Point point = new System.Drawing.Point(image.Size.Width - 10 * image.Size.Height / 20, image.Size.Height - image.Size.Height / 20);
 
-                                string SavedPath = args[a] + System.IO.Path.DirectorySeparatorChar + Path.GetFileName(Origin);
+                                string SavedPath = args[a] + Path.DirectorySeparatorChar + Path.GetFileName(Origin);
                                 string[] NameParts = Path.GetFileNameWithoutExtension(Origin).Split('.');
 
                                 // Name is split on '.', so it needs at least three parts; part 1 starts
